@@ -20,7 +20,7 @@ namespace Citable.Core.Services
 
         public override NoteCard DeleteItem(NoteCard item)
         {
-            int numberOfDeletedRecords = Collection.Delete(i => i.Id == item.Id);
+            int numberOfDeletedRecords = Collection.DeleteMany(i => i.Id == item.Id);
 
             // Returns the card only if a record was removed. If nothing matched its Id, null is
             // returned.

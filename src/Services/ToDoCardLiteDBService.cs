@@ -18,7 +18,7 @@ namespace Citable.Core.Services
 
         public override ToDoCard DeleteItem(ToDoCard item)
         {
-            int numberOfDeletedRecords = Collection.Delete(i => i.Id == item.Id);
+            int numberOfDeletedRecords = Collection.DeleteMany(i => i.Id == item.Id);
 
             // Returns null when no record with this Id was deleted.
             if (numberOfDeletedRecords > 0)

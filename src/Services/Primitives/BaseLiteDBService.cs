@@ -13,7 +13,7 @@ namespace Citable.Core.Services.Primitives
     /// </summary>
     public abstract class BaseLiteDBService<T> : IBaseLiteDBService<T>
     {
-        protected LiteCollection<T> Collection { get; set; }
+        protected ILiteCollection<T> Collection { get; set; }
         public BaseLiteDBService()
         {
             // Empty strings are kept as "" instead of null, so an empty hashtag or text survives a
@@ -22,7 +22,9 @@ namespace Citable.Core.Services.Primitives
             // Whitespace is stored as given, not trimmed.
             BsonMapper.Global.TrimWhitespace = false;
 
-            var db = new LiteDatabase(Mvx.IoCProvider.Resolve<IDatabaseAccess>().DatabasePath()); // Create DB if it does not exist
+            // Shared mode: every service opens the same file, and the data file is whole between
+            // operations.
+            var db = new LiteDatabase(new ConnectionString { Filename = Mvx.IoCProvider.Resolve<IDatabaseAccess>().DatabasePath(), Connection = ConnectionType.Shared }); // Create DB if it does not exist
             Collection = db.GetCollection<T>();
         }
         
@@ -41,7 +43,7 @@ namespace Citable.Core.Services.Primitives
         public virtual T DeleteItem(T item)
         {
             // Matches by T.Equals and always returns the item, even when nothing was deleted.
-            Collection.Delete(i => i.Equals(item));
+            Collection.DeleteMany(i => i.Equals(item));
             return item;
         }
 
