@@ -6,7 +6,6 @@ namespace MvvmCross.IoC
     public interface IMvxIoCProvider
     {
         T Resolve<T>() where T : class;
-        object Resolve(Type type);
         void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class;
         void RegisterSingleton(Type serviceType, Func<object> theConstructor);
         object IoCConstruct(Type type);
