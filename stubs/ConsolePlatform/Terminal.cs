@@ -61,9 +61,8 @@ namespace ConsolePlatform
                 messenger.Publish(new CardSwipedMessage(this, cardIndex, swipeAction));
             else if (words[0] == "remove-item" && words.Length == 2)
             {
-                IList<ToDoItem> items = (Page as ToDoCardDetailsViewModel)?.ToDoCard.ToDoList;
-                if (items != null && int.TryParse(words[1], out int itemIndex) && itemIndex >= 0 && itemIndex < items.Count)
-                    messenger.Publish(new ToDoItemDeletedMessage(this, items[itemIndex]));
+                if (TryItem((Page as ToDoCardDetailsViewModel)?.ToDoCard.ToDoList, words[1], out object item))
+                    messenger.Publish(new ToDoItemDeletedMessage(this, (ToDoItem)item));
                 else
                     _output.WriteLine("No to-do item " + words[1] + " on this page.");
             }
@@ -89,10 +88,21 @@ namespace ConsolePlatform
             IList list = parameterType == typeof(CardColor)
                 ? Mvx.IoCProvider.Resolve<ICardService>().GetCardColors().ToList()
                 : Page.GetType().GetProperty("Cards")?.GetValue(Page) as IList;
-            if (list != null && int.TryParse(text, out int index) && index >= 0 && index < list.Count)
-                command.Execute(list[index]);
+            if (TryItem(list, text, out object item))
+                command.Execute(item);
             else
                 _output.WriteLine("No " + parameterType.Name + " at index '" + text.Trim() + "'.");
+        }
+
+        /// <summary>
+        /// The list's item at the typed index, when the list exists and the index is in it.
+        /// </summary>
+        private static bool TryItem(IList list, string index, out object item)
+        {
+            int i = -1;
+            bool found = list != null && int.TryParse(index, out i) && i >= 0 && i < list.Count;
+            item = found ? list[i] : null;
+            return found;
         }
 
         /// <summary>
@@ -104,8 +114,8 @@ namespace ConsolePlatform
             string[] names = path.Split('.');
             foreach (string name in names.Take(names.Length - 1))
             {
-                target = target is IList list && int.TryParse(name, out int index) && index >= 0 && index < list.Count
-                    ? list[index]
+                target = TryItem(target as IList, name, out object item)
+                    ? item
                     : target?.GetType().GetProperty(name)?.GetValue(target);
             }
             PropertyInfo property = target?.GetType().GetProperty(names.Last());
