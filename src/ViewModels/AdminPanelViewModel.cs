@@ -196,22 +196,31 @@ namespace Citable.Core.ViewModels
                 if (jsonFileInfo != null)
                 {
                     IEnumerable<Card> cards;
-                    // Read and parse errors are not caught inside this lambda, so they surface
-                    // from the awaited Task.Run and HideProgress is then skipped.
-                    using (StreamReader reader = new StreamReader(jsonFileInfo.FullName))
+                    // Read and parse errors are reported and end the import before any card is
+                    // stored, so HideProgress still runs.
+                    try
                     {
-                        string json = reader.ReadToEnd();
-                        // TypeNameHandling.None stops the JSON from choosing arbitrary types;
-                        // ResolveCardType limits "$type" to Card and its subclasses in this
-                        // assembly.
-                        JsonSerializerSettings deserializingSettings = new JsonSerializerSettings
+                        using (StreamReader reader = new StreamReader(jsonFileInfo.FullName))
                         {
-                            TypeNameHandling = TypeNameHandling.None
-                        };
-                        JsonSerializer serializer = JsonSerializer.Create(deserializingSettings);
-                        cards = JArray.Parse(json)
-                            .Select(item => (Card)item.ToObject(ResolveCardType(item), serializer))
-                            .ToList();
+                            string json = reader.ReadToEnd();
+                            // TypeNameHandling.None stops the JSON from choosing arbitrary types;
+                            // ResolveCardType limits "$type" to Card and its subclasses in this
+                            // assembly.
+                            JsonSerializerSettings deserializingSettings = new JsonSerializerSettings
+                            {
+                                TypeNameHandling = TypeNameHandling.None
+                            };
+                            JsonSerializer serializer = JsonSerializer.Create(deserializingSettings);
+                            cards = JArray.Parse(json)
+                                .Select(item => (Card)item.ToObject(ResolveCardType(item), serializer))
+                                .ToList();
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        _dispatcher.ExecuteOnMainThreadAsync(()
+                            => _dialogService.ShowMessage(e.Message));
+                        return;
                     }
                     foreach (Card card in cards)
                     {

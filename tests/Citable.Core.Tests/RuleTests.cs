@@ -105,7 +105,8 @@ namespace Citable.Core.Tests
 
             Tap<AdminPanelViewModel>(p => p.ImportJsonCommand);
 
-            Assert.Contains("Unsupported card type: Citable.Core.Models.CardColor", Output.ToString());
+            Assert.Contains("Message: Unsupported card type: Citable.Core.Models.CardColor", Output.ToString());
+            Assert.EndsWith("(progress hidden)" + Environment.NewLine, Output.ToString());
             Assert.DoesNotContain("Import successful.", Output.ToString());
             Assert.Empty(Resolve<ICardService>().GetCards());
         }
