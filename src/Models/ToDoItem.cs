@@ -41,19 +41,22 @@ namespace Citable.Core.Models
         }
 
         /// <summary>
-        /// IsChecked is set before Text and IsHeader, so a message raised here carries text-less
-        /// values like "☑ ".
+        /// IsChecked is set after Text and IsHeader, so a message raised here carries the item's
+        /// text, like "☑ Milk".
         /// </summary>
         public ToDoItem(bool isChecked, string text, bool isHeader = false)
         {
-            IsChecked = isChecked;
             Text = text;
             IsHeader = isHeader;
+            IsChecked = isChecked;
         }
 
+        /// <summary>
+        /// A copy is no change, so the check is copied without a message.
+        /// </summary>
         public ToDoItem(ToDoItem toDoItem)
         {
-            IsChecked = toDoItem.IsChecked;
+            isChecked = toDoItem.IsChecked;
             Text = toDoItem.Text;
             IsHeader = toDoItem.IsHeader;
         }
