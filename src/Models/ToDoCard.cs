@@ -23,8 +23,7 @@ namespace Citable.Core.Models
         }
 
         /// <summary>
-        /// Deep-copies every item, but each copy whose IsChecked is true publishes a
-        /// checked-changed message.
+        /// Deep-copies every item; a copy publishes no checked-changed message.
         /// </summary>
         public ToDoCard(ToDoCard toDoCard) : base(toDoCard)
         {
