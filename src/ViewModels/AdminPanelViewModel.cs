@@ -84,15 +84,15 @@ namespace Citable.Core.ViewModels
             try
             {
                 string databasePath = _databaseAccess.DatabasePath();
-                string citableDirectoryPath = _databaseAccess.DatabasePathInCitableDirectory();
+                string databasePathInCitableDirectory = _databaseAccess.DatabasePathInCitableDirectory();
                 // FileMode.Create truncates an existing copy, so a shorter database never leaves
                 // stale bytes at the end.
                 using (Stream source = File.OpenRead(databasePath))
-                using (FileStream destination = new FileStream(citableDirectoryPath, FileMode.Create, FileAccess.Write))
+                using (FileStream destination = new FileStream(databasePathInCitableDirectory, FileMode.Create, FileAccess.Write))
                     await source.CopyToAsync(destination);
                 _dialogService.ShowMessage("Database copied successfully." + Environment.NewLine +
                         Environment.NewLine +
-                        citableDirectoryPath);
+                        databasePathInCitableDirectory);
             }
             catch (Exception e)
             {
@@ -122,12 +122,12 @@ namespace Citable.Core.ViewModels
                     string databasePath = _databaseAccess.DatabasePath();
                     // The export sits next to the database copy with ".json" appended, for example
                     // "Citable.db.json".
-                    string citableDirectoryPath = _databaseAccess.DatabasePathInCitableDirectory() + ".json";
+                    string jsonPath = _databaseAccess.DatabasePathInCitableDirectory() + ".json";
                     // CardStatus.None is passed so that every card is exported, whatever its
                     // status, as the panel promises.
                     List<Card> cards = _cardService.GetCards(CardStatus.None).ToList();
 
-                    using (StreamWriter file = File.CreateText(citableDirectoryPath))
+                    using (StreamWriter file = File.CreateText(jsonPath))
                     {
                         // TypeNameHandling.Auto writes a "$type" field for each subclass item in a
                         // List<Card>, which ResolveCardType reads back on import.
@@ -174,12 +174,12 @@ namespace Citable.Core.ViewModels
                     var directory = new DirectoryInfo(_databaseAccess.CitableDirectoryPath());
                     // Only the most recently written .json file in the directory is imported; any
                     // older exports are ignored.
-                    var myFile = (from f in directory.GetFiles()
-                                  where f.Extension == ".json"
-                                  orderby f.LastWriteTime descending
-                                  select f).FirstOrDefault();
-                    if (myFile != null)
-                        jsonFileInfo = myFile;
+                    var newestJsonFile = (from f in directory.GetFiles()
+                                          where f.Extension == ".json"
+                                          orderby f.LastWriteTime descending
+                                          select f).FirstOrDefault();
+                    if (newestJsonFile != null)
+                        jsonFileInfo = newestJsonFile;
                     else _dispatcher.ExecuteOnMainThreadAsync(()
                         => _dialogService.ShowMessage("No JSON found in Citable directory."));
                 }

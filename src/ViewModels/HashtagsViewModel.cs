@@ -55,10 +55,10 @@ namespace Citable.Core.ViewModels
         {
             // Both branches replace the whole collection rather than updating it in place, so
             // bindings see a new Hashtags instance on every read.
-            var cards = _cardService.GetDistinctHashtags(CardStatus);
-            if (cards.Any())
+            var hashtags = _cardService.GetDistinctHashtags(CardStatus);
+            if (hashtags.Any())
             {
-                Hashtags = new MvxObservableCollection<string>(cards);
+                Hashtags = new MvxObservableCollection<string>(hashtags);
             }
             else
             {
