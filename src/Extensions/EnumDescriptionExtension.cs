@@ -19,7 +19,7 @@ public static class EnumDescriptionExtension
             var _Attribs = memberInfo[0].GetCustomAttributes(typeof(DescriptionAttribute), false);
             if ((_Attribs != null && _Attribs.Count() > 0))
             {
-                return ((System.ComponentModel.DescriptionAttribute)_Attribs.ElementAt(0)).Description;
+                return ((DescriptionAttribute)_Attribs.ElementAt(0)).Description;
             }
         }
         return GenericEnum.ToString();

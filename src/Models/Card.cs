@@ -81,7 +81,7 @@ namespace Citable.Core.Models
 
             CardStatus = CardStatus.Active;
             CardActionHistory = new List<CardAction>();
-            CardActionHistory.Add(new CardAction(Models.CardActionType.CardCreated));
+            CardActionHistory.Add(new CardAction(CardActionType.CardCreated));
 
             Hashtags = new MvxObservableCollection<string>();
         }

@@ -104,7 +104,7 @@ namespace Citable.Core.ViewModels
                     await _navigationService.Navigate<NoteCardDetailsViewModel, NoteCard, bool>((NoteCard)card);
                     break;
                 case CardType.ToDo:
-                    await _navigationService.Navigate<ToDoCardDetailsViewModel, Models.ToDoCard, bool>((Models.ToDoCard)card);
+                    await _navigationService.Navigate<ToDoCardDetailsViewModel, ToDoCard, bool>((ToDoCard)card);
                     break;
             }
         }

@@ -170,7 +170,7 @@ namespace Citable.Core.ViewModels
 
         public async Task ShowToDoCardDetailsPageAsync()
         {
-            Models.ToDoCard newToDoCard = (Models.ToDoCard)_cardService.CreateCard(new Models.ToDoCard(DateTime.Now));
+            ToDoCard newToDoCard = (ToDoCard)_cardService.CreateCard(new ToDoCard(DateTime.Now));
             await ShowCardDetailsPageAsync(newToDoCard);
         }
 
